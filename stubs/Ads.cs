@@ -1,0 +1,103 @@
+// Stand-in for the mobile-ads plugin, not that plugin: no network and nothing shown. A load makes
+// an ad ready at once, unless the host has set failNextLoad.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static string appId { get; private set; }
+
+        public static void Initialize(string appId) => MobileAds.appId = appId;
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize(320, 50);
+
+        public AdSize(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public int width { get; }
+        public int height { get; }
+    }
+
+    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+
+    public class BannerView
+    {
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+        {
+            this.adUnitId = adUnitId;
+            this.adSize = adSize;
+            this.position = position;
+        }
+
+        public string adUnitId { get; }
+        public AdSize adSize { get; }
+        public AdPosition position { get; }
+        public bool isLoaded { get; private set; }
+        public bool isShown { get; private set; }
+        public bool isDestroyed { get; private set; }
+
+        public void LoadAd(AdRequest request) => isLoaded = isShown = true;
+        public void Show() => isShown = true;
+        public void Hide() => isShown = false;
+        public void Destroy() => isDestroyed = true;
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; } = "coins";
+        public double Amount { get; set; } = 1;
+    }
+
+    public class RewardBasedVideoAd
+    {
+        bool loaded;
+
+        public static RewardBasedVideoAd Instance { get; internal set; } = new RewardBasedVideoAd();
+
+        /// <summary>Host setting: the next LoadAd fails, as it would without a network.</summary>
+        public bool failNextLoad;
+
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdFailedToLoad, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
+        public event EventHandler<Reward> OnAdRewarded;
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            if (failNextLoad)
+            {
+                failNextLoad = false;
+                OnAdFailedToLoad?.Invoke(this, EventArgs.Empty);
+                return;
+            }
+            loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public bool IsLoaded() => loaded;
+
+        /// <summary>Plays a ready ad to the end: opened, started, rewarded, closed; it is then used up.</summary>
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            OnAdStarted?.Invoke(this, EventArgs.Empty);
+            OnAdRewarded?.Invoke(this, new Reward());
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}
