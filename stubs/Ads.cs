@@ -72,7 +72,9 @@ namespace GoogleMobileAds.Api
         /// <summary>Host setting: the next LoadAd fails, as it would without a network.</summary>
         public bool failNextLoad;
 
+#pragma warning disable CS0067 // OnAdLeavingApplication: nobody leaves the program here
         public event EventHandler<EventArgs> OnAdLoaded, OnAdFailedToLoad, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
+#pragma warning restore CS0067
         public event EventHandler<Reward> OnAdRewarded;
 
         public void LoadAd(AdRequest request, string adUnitId)

@@ -239,7 +239,7 @@ namespace UnityEngine
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField)) || type.Assembly == typeof(Object).Assembly;
-                    if (!serialized || field.IsNotSerialized) continue;
+                    if (!serialized || field.IsDefined(typeof(NonSerializedAttribute))) continue;
                     object value = field.GetValue(from);
                     field.SetValue(to, value is Object o && map.TryGetValue(o, out Object mapped) ? mapped : value);
                 }
