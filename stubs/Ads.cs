@@ -6,9 +6,7 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        public static string appId { get; private set; }
-
-        public static void Initialize(string appId) => MobileAds.appId = appId;
+        public static void Initialize(string appId) { }
     }
 
     public class AdRequest
@@ -21,47 +19,31 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
-
-        public AdSize(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
-        public int width { get; }
-        public int height { get; }
+        public static readonly AdSize Banner = new AdSize();
     }
 
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Top, Bottom }
 
     public class BannerView
     {
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
             this.adUnitId = adUnitId;
-            this.adSize = adSize;
             this.position = position;
         }
 
         public string adUnitId { get; }
-        public AdSize adSize { get; }
         public AdPosition position { get; }
         public bool isLoaded { get; private set; }
         public bool isShown { get; private set; }
-        public bool isDestroyed { get; private set; }
 
         public void LoadAd(AdRequest request) => isLoaded = isShown = true;
         public void Show() => isShown = true;
         public void Hide() => isShown = false;
-        public void Destroy() => isDestroyed = true;
+        public void Destroy() => isLoaded = isShown = false;
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; } = "coins";
-        public double Amount { get; set; } = 1;
-    }
+    public class Reward : EventArgs { }
 
     public class RewardBasedVideoAd
     {

@@ -10,7 +10,6 @@ namespace UnityEngine
     /// <summary>An orthographic camera centred on its object, over Screen.width x Screen.height.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5;
 
         /// <summary>The active camera tagged MainCamera.</summary>

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum ForceMode2D { Force, Impulse }
 
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { None = 0, FreezeAll = 7 }
 
     public class Rigidbody2D : Component
     {

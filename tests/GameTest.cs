@@ -11,7 +11,7 @@ using Xunit;
 /// <summary>Each test starts the program afresh on a new save, with the scenes of example/.</summary>
 public abstract class GameTest : IDisposable
 {
-    readonly string save = Path.Combine(Path.GetTempPath(), "cannondunk-test-" + Guid.NewGuid());
+    readonly string save = Path.Combine(Path.GetTempPath(), "save-test-" + Guid.NewGuid());
 
     protected GameTest()
     {
