@@ -126,7 +126,10 @@ namespace UnityEngine
         internal static GameObject Copy(GameObject original, Transform parent, Dictionary<Object, Object> map)
         {
             var copy = new GameObject(original.name) { tag = original.tag, activeSelf = original.activeSelf };
-            copy.transform.Place(parent, original.transform);
+            copy.transform.Place(parent);
+            copy.transform.localPosition = original.transform.localPosition;
+            copy.transform.localRotation = original.transform.localRotation;
+            copy.transform.localScale = original.transform.localScale;
             map[original] = copy;
             map[original.transform] = copy.transform;
             foreach (var component in original.components.Where(c => !(c is Transform)))
@@ -184,20 +187,18 @@ namespace UnityEngine
             {
                 Vector3 p = position;
                 Quaternion r = rotation;
-                Place(value, this);
+                Place(value);
                 position = p;
                 rotation = r;
             }
         }
 
-        internal void Place(Transform newParent, Transform local)
+        /// <summary>Moves this under newParent, keeping the local position and rotation.</summary>
+        internal void Place(Transform newParent)
         {
             parentTransform?.children.Remove(this);
             parentTransform = newParent;
             newParent?.children.Add(this);
-            localPosition = local.localPosition;
-            localRotation = local.localRotation;
-            localScale = local.localScale;
         }
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
