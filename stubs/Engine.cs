@@ -82,8 +82,7 @@ namespace UnityEngine
             Each("Update");
             foreach (var coroutine in coroutines.ToArray())
             {
-                if (coroutine.owner == null) coroutines.Remove(coroutine);
-                else if (coroutine.Ready()) coroutine.Step();
+                if (coroutine.Ready()) coroutine.Step();
                 if (coroutine.done) coroutines.Remove(coroutine);
             }
             FlushDestroys();
@@ -148,6 +147,7 @@ namespace UnityEngine
                     component.destroyed = true;
                 }
             }
+            // A destroyed behaviour's coroutines stop; a scene load ends here too.
             coroutines.RemoveAll(c => c.owner == null);
         }
 
@@ -164,7 +164,6 @@ namespace UnityEngine
         static void LoadPendingScene()
         {
             foreach (var root in objects.Where(g => g.transform.parent == null && !g.kept).ToArray()) DestroyNow(root);
-            coroutines.RemoveAll(c => c.owner == null);
             activeScene = pendingScene;
             pendingScene = null;
             SceneLoader?.Invoke(activeScene);
