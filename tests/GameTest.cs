@@ -80,9 +80,6 @@ public abstract class GameTest : IDisposable
     protected static void Trigger(GameObject target, string message, GameObject by) =>
         target.SendMessage(message, by.GetComponent<Collider2D>());
 
-    protected static object Field(object target, string name) =>
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-
     protected static void SetField(object target, string name, object value)
     {
         var type = target as Type ?? target.GetType();
