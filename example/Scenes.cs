@@ -90,7 +90,10 @@ public static class Scenes
             GameObject uniform = Obj("Uniform" + id);
             uniform.AddComponent<Image>().sprite = Sprite("uniform" + id);
             uniform.AddComponent<Outline>();
-            Obj("RockImage", uniform).AddComponent<Image>().sprite = Sprite("RockImage");
+            GameObject rockImage = Obj("RockImage", uniform);
+            rockImage.AddComponent<Image>().sprite = Sprite("RockImage");
+            // Uniform 1 is always unlocked: its lock image starts inactive.
+            rockImage.SetActive(id > 1);
         }
         Obj("SelectUniformController").AddComponent<SelectUniformController>();
         Button("BackButton");

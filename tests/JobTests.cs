@@ -85,7 +85,7 @@ public class JobTests : GameTest
         Load("UniformSelect");
         bool Locked(int id) => Find("Uniform" + id).transform.Find("RockImage").gameObject.activeSelf;
         bool[] Outlines() => Enumerable.Range(1, 5).Select(id => Get<Outline>("Uniform" + id).enabled).ToArray();
-        Assert.Equal(new[] { false, true, true, true }, Enumerable.Range(2, 4).Select(Locked));
+        Assert.Equal(new[] { false, false, true, true, true }, Enumerable.Range(1, 5).Select(Locked));
         Assert.Equal(new[] { true, false, false, false, false }, Outlines());
 
         Find("SelectUniformController").SendMessage("ActiveOutline", Find("Uniform3"));
@@ -96,6 +96,12 @@ public class JobTests : GameTest
 
         Load("Stage1-1");
         Assert.Equal(("uniformA2", "uniformA2"), (Get<SpriteRenderer>("PlayerPrefab").sprite.name, Get<Image>("Canvas/Icon").sprite.name));
+
+        Load("UniformSelect");
+        Assert.Equal(new[] { false, true, false, false, false }, Outlines());
+        Find("SelectUniformController").SendMessage("ActiveOutline", Find("Uniform1"));
+        Assert.Equal(new[] { true, false, false, false, false }, Outlines());
+        Assert.Equal(1, DBAccess.SelectUniform());
     }
 
     [Fact]
