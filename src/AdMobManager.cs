@@ -138,6 +138,8 @@ public class AdMobManager : MonoBehaviour
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
+        // The player gets the reward that Show was called with.
+        rewardedHandler?.Invoke();
         // After a reward, a fresh ad is requested once the network is reachable, so a later Show
         // has one ready.
         StartCoroutine(_waitConnectReward());       

@@ -46,6 +46,7 @@ public class BGM : MonoBehaviour
             {
                 GetComponent<AudioSource>().Play();
                 volume = 0;
+                StopAllCoroutines();
                 StartCoroutine(Fadein());
                 GameProperty.instance.isClose = false;
             }
@@ -81,7 +82,7 @@ public class BGM : MonoBehaviour
 
         // 最大音量まで来たら、最大値を設定
 
-        GetComponent<AudioSource>().volume = 0.5f;
+        GetComponent<AudioSource>().volume = mastarVol / 100f;
 
     }
 }

@@ -318,11 +318,16 @@ public class DBAccess : MonoBehaviour
         // This gives the next uniform to unlock and its star cost.
         string query = "SELECT MIN(ID) as id, NeedStars FROM UniformMaster where UnLockFlg = '0'";
         var dataTable = sqlDB.ExecuteQuery(query);
-        // The array always has length 2 and stays {0, 0} if no row is read.
+        // The array always has length 2 and stays {0, 0} when no uniform is locked: the aggregate
+        // then still gives one row, with a null id, which is skipped.
         int[] result = new int[2];
 
         foreach (DataRow row in dataTable.Rows)
         {
+            if (row["id"] == null)
+            {
+                continue;
+            }
             result[0] = (int)row["id"];
             result[1] = (int)row["NeedStars"];
         }

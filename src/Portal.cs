@@ -38,11 +38,10 @@ public class Portal : MonoBehaviour{
             float warpAngle = (float)warpObjAngle.localEulerAngles.z * Mathf.Deg2Rad;
             double warpForceX = Math.Cos((double)warpAngle);
             double warpForceY = Math.Sin((double)warpAngle);  
-            // Velocity is multiplied component by component by (cos-sin, cos+sin) of the exit
-            // portal's z angle. At 0 degrees this is (1,1), which keeps the velocity as it is.
+            // Velocity is turned by the exit portal's z angle. At 0 degrees it is kept as it is.
+            Vector2 velocity = GameObject.Find("PlayerPrefab").GetComponent<Rigidbody2D>().velocity;
             GameObject.Find("PlayerPrefab").GetComponent<Rigidbody2D>().velocity 
-                = new Vector2((float)warpForceX - (float)warpForceY, (float)warpForceX + (float)warpForceY) 
-                * (GameObject.Find("PlayerPrefab")).GetComponent<Rigidbody2D>().velocity;
+                = new Vector2((float)warpForceX * velocity.x - (float)warpForceY * velocity.y, (float)warpForceY * velocity.x + (float)warpForceX * velocity.y);
             isEnter = true;
         }
     }

@@ -12,7 +12,7 @@ public class RotateController : MonoBehaviour
     public bool isFireTriggerMove;
     /// <summary>
     /// Positive z rotation turns counterclockwise in Unity, so when this flag is on, Move applies
-    /// the negative angle instead.
+    /// the positive angle, and the negative one otherwise.
     /// </summary>
     [SerializeField,Tooltip("オンにすると反時計回りに回ります")] private bool CounterclockwiseMove;
     
@@ -48,9 +48,9 @@ public class RotateController : MonoBehaviour
         if(CounterclockwiseMove){
             // The bar turns 0.5 * speed degrees per physics tick. For example, speed 2 turns it 1
             // degree per tick.
-            transform.Rotate(new Vector3(0,0,-0.5f*speed));
-        }else{
             transform.Rotate(new Vector3(0,0,0.5f*speed));
+        }else{
+            transform.Rotate(new Vector3(0,0,-0.5f*speed));
         }
     }
 }

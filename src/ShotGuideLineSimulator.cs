@@ -83,9 +83,11 @@ public class ShotGuideLineSimulator : MonoBehaviour {
         var step = Time.fixedDeltaTime;
         // This runs maxTime/fixedDeltaTime steps in one tick. For example, 5 s at 0.02 s is 250
         // Simulate calls, or 500 after a reward doubles maxTime.
+        // Physics2D.Simulate steps every body in the scene, not only the preview ball, so the
+        // other bodies are put back as they were once the preview is drawn.
+        var others = FindObjectsOfType<Rigidbody2D>().Where(b => b.transform != target)
+            .Select(b => new { body = b, position = b.transform.position, rotation = b.transform.rotation, b.velocity, b.angularVelocity }).ToList();
         while(time < maxTime) {
-            // Physics2D.Simulate steps every body in the scene, not only the preview ball, so
-            // moving hazards also advance during the preview.
             Physics2D.Simulate(step);
             time += step;
             string world = target.GetComponent<BallController>().hitObjName;
@@ -98,6 +100,12 @@ public class ShotGuideLineSimulator : MonoBehaviour {
 
             // ターゲットの位置情報をpositionsに追加。
             positions.Add(target.position);
+        }
+        foreach(var other in others){
+            other.body.transform.position = other.position;
+            other.body.transform.rotation = other.rotation;
+            other.body.velocity = other.velocity;
+            other.body.angularVelocity = other.angularVelocity;
         }
         // The hit is cleared so that the next preview does not stop at once.
         target.GetComponent<BallController>().hitObjName = null;

@@ -11,6 +11,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
         public bool isKinematic { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
         public float mass { get; set; } = 1;

@@ -108,8 +108,11 @@ public class JobTests : GameTest
     public void Job05_AimWithTheGuideLine()
     {
         Load("Stage1-1");
-        Vector3 start = Player.transform.position;
+        Find("SpikeBallPrefab").AddComponent<Rigidbody2D>();
+        Vector3 start = Player.transform.position, spike = At("SpikeBallPrefab");
         Aim(start + new Vector3(4, 3, 0));
+        // One real step falls while the press is first seen; the preview moves the spike ball no further.
+        Near(spike, At("SpikeBallPrefab"), 0.01f);
         Near(new Vector3(0.8f, 0.6f, 0), Player.GetComponent<PlayerController>().shotForward);
         Near(new Vector3(0.8f, 0.6f, 0), Find("Axis/Cannon").transform.rotation * Vector3.up);
         var line = Get<LineRenderer>("AddForceSimulatePrefab/SimLine");
@@ -178,7 +181,7 @@ public class JobTests : GameTest
         Engine.Frames(steps - 1);
         Near(killer + new Vector3(-0.2f * steps, 0, 0), At("KillerBase/Killer"));
         Near(board + new Vector3(Mathf.Sin(0.02f * (steps - 1)) * 2, 0, 0), At("MoveBoard"));
-        Assert.Equal(1f * steps, Find("RotateAxis").transform.localEulerAngles.z, 2);
+        Assert.Equal(360f - steps, Find("RotateAxis").transform.localEulerAngles.z, 2);
     }
 
     [Fact]
@@ -193,7 +196,7 @@ public class JobTests : GameTest
         Trigger(Find("PortalA"), "OnTriggerEnter2D", Player);
         Trigger(Find("PortalB"), "OnTriggerEnter2D", Player);
         Near(At("Portal/PortalB"), Player.transform.position);
-        Near(new Vector3(-2, 1, 0), Body.velocity);
+        Near(new Vector3(-1, 2, 0), Body.velocity);
 
         Trigger(Player, "OnTriggerEnter2D", Find("AnimationCollider"));
         Trigger(Player, "OnTriggerStay2D", Find("AnimationCollider"));
@@ -285,10 +288,10 @@ public class JobTests : GameTest
         AdMobManager manager = AdMobManager.instance;
         Assert.Equal((true, AdPosition.Bottom, "YOUR_BANNER_AD_UNIT_ID"), (manager.bannerView.isLoaded, manager.bannerView.position, manager.bannerView.adUnitId));
         Assert.True(manager.rewardBasedVideo.IsLoaded());
-        int rewards = 0;
+        int rewards = 0, handled = 0;
         RewardBasedVideoAd.Instance.OnAdRewarded += (sender, reward) => rewards++;
-        manager.Show(() => { });
-        Assert.Equal((1, true, true), (rewards, Property.isClose, manager.rewardBasedVideo.IsLoaded()));
+        manager.Show(() => handled++);
+        Assert.Equal((1, 1, true, true), (rewards, handled, Property.isClose, manager.rewardBasedVideo.IsLoaded()));
 
         Load("StageSelect");
         Assert.Same(manager, Object.FindObjectsOfType<AdMobManager>().Single());
@@ -304,7 +307,7 @@ public class JobTests : GameTest
         Engine.Frames(49);
         Assert.Equal(0.99f, music.volume, 3);
         Engine.Frame();
-        Assert.Equal(0.5f, music.volume, 3);
+        Assert.Equal(1f, music.volume, 3);
 
         Load("StageSelect");
         Assert.Same(BGM.instance, Object.FindObjectsOfType<BGM>().Single());
@@ -356,5 +359,7 @@ public class JobTests : GameTest
         Assert.Equal(1, (int)DBAccess.SelectCurrentStageInfo("1", "1")["ClearFlg"]);
         Assert.Equal(20, DBAccess.stageDetails(1).Count);
         Assert.Equal(new[] { 2, 6 }, DBAccess.SelectNextUniform());
+        for (int id = 2; id <= 5; id++) DBAccess.UpdateUnLockUniform(id);
+        Assert.Equal(new[] { 0, 0 }, DBAccess.SelectNextUniform());
     }
 }

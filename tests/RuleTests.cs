@@ -111,7 +111,7 @@ public class RuleTests : GameTest
         Engine.Frames(10);
         Near(killer + new Vector3(-2, 0, 0), At("KillerBase/Killer"));
         Near(board + new Vector3(0, Mathf.Sin(Time.time) * 2, 0), At("MoveBoard"));
-        Assert.Equal(350f, Find("RotateAxis").transform.localEulerAngles.z, 2);
+        Assert.Equal(10f, Find("RotateAxis").transform.localEulerAngles.z, 2);
         Engine.Frames(68);
         Assert.InRange(At("KillerBase/Killer").x, 4f, 5f);
     }
