@@ -34,10 +34,9 @@ public class Portal : MonoBehaviour{
             // straight back. Exit clears the flag.
             target.GetComponent<Portal>().isEnter = true;
             GameObject.Find("PlayerPrefab").GetComponent<Rigidbody2D>().MovePosition(target.transform.position);
-            Transform warpObjAngle = target.GetComponent<Portal>().transform;
-            float warpAngle = (float)warpObjAngle.localEulerAngles.z * Mathf.Deg2Rad;
-            double warpForceX = Math.Cos((double)warpAngle);
-            double warpForceY = Math.Sin((double)warpAngle);  
+            float warpAngle = target.localEulerAngles.z * Mathf.Deg2Rad;
+            double warpForceX = Math.Cos(warpAngle);
+            double warpForceY = Math.Sin(warpAngle);  
             // Velocity is turned by the exit portal's z angle. At 0 degrees it is kept as it is.
             Vector2 velocity = GameObject.Find("PlayerPrefab").GetComponent<Rigidbody2D>().velocity;
             GameObject.Find("PlayerPrefab").GetComponent<Rigidbody2D>().velocity 
