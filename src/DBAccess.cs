@@ -11,7 +11,7 @@ public class DBAccess : MonoBehaviour
     // -----------------------------ゲームマスタ-----------------------------
     // ---------------------------プレイヤー情報テーブル---------------------------
     // robotスターの総数
-    public static int SelectSterCount()
+    public static int SelectStarCount()
     {
         var sqlDB = new SqliteDatabase(loadDBName);
         string query = "SELECT * FROM PlayerData";
@@ -155,7 +155,7 @@ public class DBAccess : MonoBehaviour
             result = (int)row["Level"];
         }
 
-        return result; ;
+        return result;
     }
 
     //------------stageMaster
@@ -226,12 +226,12 @@ public class DBAccess : MonoBehaviour
     }
 
     // wherestage以下の情報を抽出する
-    public static List<StageDetail> stageDetails(int leval)
+    public static List<StageDetail> stageDetails(int level)
     {
         var sqlDB = new SqliteDatabase(loadDBName);
         // The aliases fix the lowercase keys that the row lookups below rely on. No ORDER BY is
         // applied, so rows come back in table order.
-        string query = "SELECT no as no, star as star, nextStageFlg as nextStageFlg, clearFlg as clearFlg FROM StageMastar WHERE level = " + leval.ToString();
+        string query = "SELECT no as no, star as star, nextStageFlg as nextStageFlg, clearFlg as clearFlg FROM StageMastar WHERE level = " + level.ToString();
         var dataTable = sqlDB.ExecuteQuery(query);
         List<StageDetail> stageDetails = new List<StageDetail>();
 

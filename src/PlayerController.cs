@@ -29,7 +29,7 @@ public class PlayerController : MonoBehaviour{
     private bool  isMouseDown;
     private bool isFire;
 
-    private ShotGuideLineSimulator simlateController;
+    private ShotGuideLineSimulator simulateController;
 
     [NonSerialized]public bool isReturnToPause;
 
@@ -50,7 +50,7 @@ public class PlayerController : MonoBehaviour{
     // Start is called before the first frame update
     void Start()
     {
-        this.simlateController = GameObject.Find("AddForceSimulatePrefab/SimLine")
+        this.simulateController = GameObject.Find("AddForceSimulatePrefab/SimLine")
             .GetComponent<ShotGuideLineSimulator>();
         // The player is placed at the cannon, which is also where PlayerGenerator puts it.
         this.transform.position = GameObject.Find("Axis/Cannon").transform.position;
@@ -107,8 +107,8 @@ public class PlayerController : MonoBehaviour{
         if(Input.GetMouseButtonUp(0)){
             // A release over a no-tap area, such as the pause button, cancels the aim instead of
             // firing.
-            if(IsPouseTap()){
-                this.simlateController.isSimulate = false;
+            if(IsPauseTap()){
+                this.simulateController.isSimulate = false;
                 return;
             }else{ this.isMouseRelease = true; }
         }
@@ -131,7 +131,7 @@ public class PlayerController : MonoBehaviour{
 
         if(this.isReturnToPause){
             this.isReturnToPause = false;
-            this.simlateController.isSimulate = false;
+            this.simulateController.isSimulate = false;
             this.isMouseRelease = false;
             this.isMouseDown = false;
             return;
@@ -140,18 +140,18 @@ public class PlayerController : MonoBehaviour{
         // While the button is held, the aim direction is recomputed each tick and the guide line
         // previews it.
         if(this.isMouseDown && !this.isFire){
-            if(IsPouseTap()){
-                this.simlateController.isSimulate = false;
+            if(IsPauseTap()){
+                this.simulateController.isSimulate = false;
                 return;
             }
             this.CalcShotForward();
-            this.simlateController.isSimulate = true;
+            this.simulateController.isSimulate = true;
         }
 
         // A zero direction, with no aim computed yet, never fires. isFire makes sure a player
         // fires only once.
         if(this.isMouseRelease && !this.isFire && this.shotForward != new Vector3(0,0,0) ){
-            this.simlateController.isSimulate = false;
+            this.simulateController.isSimulate = false;
             this.isFire = true;
             this.Fire();
             try{
@@ -175,7 +175,7 @@ public class PlayerController : MonoBehaviour{
 
     private void Fire()
     {
-        if(IsPouseTap()) return;
+        if(IsPauseTap()) return;
         this.audioSource.PlayOneShot(this.sound01);
         // 物理演算の設定の変更
         this.rigid2D.isKinematic = false;
@@ -214,7 +214,7 @@ public class PlayerController : MonoBehaviour{
         this.ResetFireTrigger();
     }
 
-    private bool IsPouseTap()
+    private bool IsPauseTap()
     {
         // マウスの位置からrayを飛ばす。
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);

@@ -46,8 +46,8 @@ public class SelectUniformController : MonoBehaviour
         }
     }
 
-    private void setUniform(int unifromNo)
+    private void setUniform(int uniformNo)
     {
-        DBAccess.UpdateUniform(unifromNo);
+        DBAccess.UpdateUniform(uniformNo);
     }
 }

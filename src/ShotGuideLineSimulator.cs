@@ -12,7 +12,7 @@ public class ShotGuideLineSimulator : MonoBehaviour {
     [SerializeField]private LineRenderer line;
     // LineRendererを使ってガイド線を表示・管理する
     private List<Vector3> positions = new List<Vector3>();
-    private int lineEndPositon = 0;
+    private int lineEndPosition = 0;
     private Transform startPosition;
     public bool isSimulate = false;
     void Start()
@@ -78,7 +78,7 @@ public class ShotGuideLineSimulator : MonoBehaviour {
     // シミュレートしながらターゲットの位置情報をpositionsに追加
     private void ProgressSimulate()
     {
-        lineEndPositon = 0;
+        lineEndPosition = 0;
         var time = 0f;
         var step = Time.fixedDeltaTime;
         // This runs maxTime/fixedDeltaTime steps in one tick. For example, 5 s at 0.02 s is 250
@@ -90,11 +90,11 @@ public class ShotGuideLineSimulator : MonoBehaviour {
         while(time < maxTime) {
             Physics2D.Simulate(step);
             time += step;
-            string world = target.GetComponent<BallController>().hitObjName;
-            if(!string.IsNullOrEmpty(world)){
+            string hitObjName = target.GetComponent<BallController>().hitObjName;
+            if(!string.IsNullOrEmpty(hitObjName)){
                 // The preview stops at the goal, a portal or a hazard. Other hits skip recording
                 // that point and go on stepping.
-                if(world.Equals("GoalPrefab") || (world.StartsWith("Portal")) || world.Equals("SpikeBallPrefab") || world.Equals("KillerBase") || world.Equals("Killer") || world.Equals("RotateBar")){break;}
+                if(hitObjName.Equals("GoalPrefab") || (hitObjName.StartsWith("Portal")) || hitObjName.Equals("SpikeBallPrefab") || hitObjName.Equals("KillerBase") || hitObjName.Equals("Killer") || hitObjName.Equals("RotateBar")){break;}
                 continue;
             }
 

@@ -21,7 +21,7 @@ public class UnLockImageController : MonoBehaviour
             return;
         }
 
-        int starCount = DBAccess.SelectSterCount();
+        int starCount = DBAccess.SelectStarCount();
         int[] targetUniform = DBAccess.SelectNextUniform();
         if(targetUniform.Length != 2)
         {

@@ -214,7 +214,7 @@ public class JobTests : GameTest
         Assert.Equal(3, Property.star);
         DataRow stage = DBAccess.SelectCurrentStageInfo("1", "1");
         Assert.Equal((1, 3), ((int)stage["ClearFlg"], (int)stage["Star"]));
-        Assert.Equal(("1-2", 3, "Stage1-2"), (DBAccess.getNextStage(), DBAccess.SelectSterCount(), Property.nextStageName));
+        Assert.Equal(("1-2", 3, "Stage1-2"), (DBAccess.getNextStage(), DBAccess.SelectStarCount(), Property.nextStageName));
         Assert.Equal(RigidbodyConstraints2D.FreezeAll, Body.constraints);
         Engine.Frames(44);
         Assert.Equal("Stage1-1", Scene);
@@ -355,7 +355,7 @@ public class JobTests : GameTest
         Engine.Frames(46);
         Restart();
         Load("Title");
-        Assert.Equal(("Stage1-2", 3), (Property.nextStageName, DBAccess.SelectSterCount()));
+        Assert.Equal(("Stage1-2", 3), (Property.nextStageName, DBAccess.SelectStarCount()));
         Assert.Equal(1, (int)DBAccess.SelectCurrentStageInfo("1", "1")["ClearFlg"]);
         Assert.Equal(20, DBAccess.stageDetails(1).Count);
         Assert.Equal(new[] { 2, 6 }, DBAccess.SelectNextUniform());

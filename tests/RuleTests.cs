@@ -25,7 +25,7 @@ public class RuleTests : GameTest
         GoalWithLives(4);
         Assert.Equal((1, 2), (Property.star, StarsSaved));
         GoalWithLives(10);
-        Assert.Equal((3, 3, 3), (Property.star, StarsSaved, DBAccess.SelectSterCount()));
+        Assert.Equal((3, 3, 3), (Property.star, StarsSaved, DBAccess.SelectStarCount()));
         Assert.Equal("1-2", DBAccess.getNextStage());
     }
 
