@@ -11,7 +11,7 @@ public class JobTests : GameTest
     static readonly Color Blue = new Color(68f / 255f, 114f / 255f, 196f / 255f, 1f);
 
     [Fact]
-    public void Job01_ContinueFromTheTitle()
+    public void ContinueFromTheTitle()
     {
         Load("Title");
         Assert.Equal("Stage1-1", Property.nextStageName);
@@ -27,7 +27,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_MoveBetweenScreens()
+    public void MoveBetweenScreens()
     {
         Load("Title");
         Press("UniformSelectButton", "GoToUniformSelect");
@@ -50,7 +50,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_ChooseAStage()
+    public void ChooseAStage()
     {
         DBAccess.UpdateClearInfo("1", "1", 2);
         DBAccess.UpdateNextStage("1", "2");
@@ -79,7 +79,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_ChooseAUniform()
+    public void ChooseAUniform()
     {
         DBAccess.UpdateUnLockUniform(2);
         Load("UniformSelect");
@@ -105,7 +105,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_AimWithTheGuideLine()
+    public void AimWithTheGuideLine()
     {
         Load("Stage1-1");
         Find("SpikeBallPrefab").AddComponent<Rigidbody2D>();
@@ -134,7 +134,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job06_Fire()
+    public void FireAShot()
     {
         Load("Stage1-1");
         Vector3 killer = At("KillerBase/Killer"), board = At("MoveBoard");
@@ -155,7 +155,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_LoseAShot()
+    public void LoseAShot()
     {
         Load("Stage1-1");
         Vector3 killer = At("KillerBase/Killer");
@@ -169,7 +169,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_MovingStageObjects()
+    public void MovingStageObjects()
     {
         Load("Stage1-1");
         Vector3 killer = At("KillerBase/Killer"), board = At("MoveBoard");
@@ -185,7 +185,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_BounceWarpDunk()
+    public void BounceWarpDunk()
     {
         Load("Stage1-1");
         Touch(Find("Bound"), Player, 3, -4, 0, 1);
@@ -206,7 +206,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_ReachTheGoal()
+    public void ReachTheGoal()
     {
         Load("Stage1-1");
         Fire();
@@ -223,7 +223,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_ClearScreen()
+    public void ClearScreen()
     {
         Load("Stage1-1");
         Touch(Find("GoalPrefab"), Player);
@@ -235,7 +235,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_Pause()
+    public void Pause()
     {
         Load("Stage1-1");
         Aim(Player.transform.position + new Vector3(4, 3, 0));
@@ -260,7 +260,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_Retry()
+    public void Retry()
     {
         Load("Stage1-1");
         Load("GameOver");
@@ -282,7 +282,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_Ads()
+    public void Ads()
     {
         Load("Title");
         AdMobManager manager = AdMobManager.instance;
@@ -298,7 +298,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_BackgroundMusic()
+    public void BackgroundMusic()
     {
         Load("Title");
         var music = Get<AudioSource>("BGM");
@@ -318,7 +318,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_FitToTheScreen()
+    public void FitToTheScreen()
     {
         Load("Title");
         var view = new Vector3(10f * 1334 / 750, 10, 0);
@@ -341,14 +341,14 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job17_SoundOnStart()
+    public void SoundOnStart()
     {
         Load("Stage1-1");
         Assert.Contains(Get<AudioSource>("Axis/Cannon").oneShots.Single().name, new[] { "cannon01", "cannon02" });
     }
 
     [Fact]
-    public void Job18_SavedProgress()
+    public void SavedProgress()
     {
         Load("Stage1-1");
         Touch(Find("GoalPrefab"), Player);
