@@ -180,9 +180,9 @@ public class PlayerController : MonoBehaviour{
         // 物理演算の設定の変更
         this.rigid2D.isKinematic = false;
         // プレイヤーの現在位置を入れる変数
-        Vector2 nowPosition = (Vector2)transform.position;
+        Vector2 nowPosition = transform.position;
         // プレイヤーに力を加える
-        this.rigid2D.AddForce((Vector2)(shotForward * power), ForceMode2D.Impulse);
+        this.rigid2D.AddForce(shotForward * power, ForceMode2D.Impulse);
         // プレイヤーから大砲への親子関係を削除
         this.transform.parent = null;
         // プレイヤーの位置を射出前の位置に戻す
