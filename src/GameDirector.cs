@@ -25,7 +25,7 @@ public class GameDirector : MonoBehaviour
         //key:ステージ情報の更新
         try
         {
-            string sceneName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+            string sceneName = SceneManager.GetActiveScene().name;
             GameProperty.instance.currentStageName = sceneName;
             // The starting life is stored so GoalController can rate stars as remaining lives over
             // starting lives.

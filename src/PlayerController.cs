@@ -150,7 +150,7 @@ public class PlayerController : MonoBehaviour{
 
         // A zero direction, with no aim computed yet, never fires. isFire makes sure a player
         // fires only once.
-        if(this.isMouseRelease && !this.isFire && this.shotForward != new Vector3(0,0,0) ){
+        if(this.isMouseRelease && !this.isFire && this.shotForward != Vector3.zero ){
             this.simulateController.isSimulate = false;
             this.isFire = true;
             this.Fire();
