@@ -14,10 +14,9 @@ namespace UnityEngine
         public float angularVelocity { get; set; }
         public bool isKinematic { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
-        public float mass { get; set; } = 1;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
+            velocity += force * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
 
         public void MovePosition(Vector2 position) => transform.position = new Vector3(position.x, position.y, transform.position.z);
     }
